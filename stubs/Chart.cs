@@ -33,12 +33,11 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     public class ChartArea
     {
+        // The name only matches the real constructor; Form1 reaches the area by index.
         public ChartArea(string name)
         {
-            Name = name;
         }
 
-        public string Name { get; }
         public Color BackColor { get; set; } = Color.White;
         public Axis AxisX { get; } = new Axis();
         public Axis AxisY { get; } = new Axis();
@@ -102,8 +101,6 @@ namespace System.Windows.Forms.DataVisualization.Charting
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (ChartAreas.Count == 0)
-                return;
             ChartArea ca = ChartAreas[0];
             Graphics g = e.Graphics;
             // Room on the left and below for the tick labels and the axis titles.
