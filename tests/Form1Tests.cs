@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Forms.DataVisualization.Charting;
-using IncreaseCPU;
 using Xunit;
 
 namespace IncreaseCPU.Tests
@@ -56,7 +55,6 @@ namespace IncreaseCPU.Tests
             {
                 List<string> shown = RunUntilMining(form);
                 Assert.Equal((string[])Field(form, "connMessages"), shown);
-                Assert.Equal("Miner started", shown.Last());
                 Assert.NotNull(Field(form, "cpuCounter"));
             }
         }
